@@ -73,13 +73,14 @@ public class EdgeDetectEffect() : PropertyBasedEffect("Edge Detect", null, Subme
 {
     public enum PropertyNames { Angle }
 
-    private double angle;
+    private double cos, sin;
 
     protected override PropertyCollection OnCreatePropertyCollection() => new PropertyCollection([new DoubleProperty(PropertyNames.Angle, 45, -180, 180)]);
 
     protected override void OnSetRenderInfo(PropertyBasedEffectConfigToken token, RenderArgs dstArgs, RenderArgs srcArgs)
     {
-        angle = (double)token.GetProperty<DoubleProperty>(PropertyNames.Angle).Value * Math.PI / 180;
+        double angle = (double)token.GetProperty<DoubleProperty>(PropertyNames.Angle).Value * Math.PI / 180;
+        (cos, sin) = (Math.Cos(angle), Math.Sin(angle));
     }
 
     protected override void OnRender(Rectangle[] rois, int startIndex, int length)
@@ -94,7 +95,7 @@ public class EdgeDetectEffect() : PropertyBasedEffect("Edge Detect", null, Subme
                         double sum = 128;
                         for (int j = -1; j <= 1; ++j)
                             for (int i = -1; i <= 1; ++i)
-                                sum += (i * Math.Cos(angle) - j * Math.Sin(angle)) * channel(src[Math.Clamp(x + i, 0, src.Width - 1), Math.Clamp(y + j, 0, src.Height - 1)]);
+                                sum += (i * cos - j * sin) * channel(src[Math.Clamp(x + i, 0, src.Width - 1), Math.Clamp(y + j, 0, src.Height - 1)]);
                         return (int)Math.Clamp(Math.Round(sum), 0, 255);
                     }
                     DstArgs.Surface[x, y] = Color.FromArgb(src[x, y].A, Channel(color => color.R), Channel(color => color.G), Channel(color => color.B));
