@@ -163,7 +163,7 @@ namespace EdgeDetectClassicEffect
             {
                 // The inner effect is disposed only once, and the field is cleared so a repeated
                 // dispose call does nothing.
-                if (edgedetectEffect != null) { ((IDisposable)edgedetectEffect).Dispose(); edgedetectEffect = null; }
+                if (edgedetectEffect != null) { edgedetectEffect.Dispose(); edgedetectEffect = null; }
             }
 
             base.OnDispose(disposing);
