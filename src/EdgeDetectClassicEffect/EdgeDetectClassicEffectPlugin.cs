@@ -113,8 +113,8 @@ namespace EdgeDetectClassicEffect
             configUI.SetPropertyControlValue(PropertyNames.Amount1, ControlInfoPropertyNames.DisplayName, "Edge Detect Angle");
             configUI.SetPropertyControlType(PropertyNames.Amount1, PropertyControlType.AngleChooser);
             // Three decimal places let the angle be set more finely than whole degrees.
-            configUI.SetPropertyControlValue(EdgeDetectClassicEffectPlugin.PropertyNames.Amount1, ControlInfoPropertyNames.DecimalPlaces, 3);
-            configUI.SetPropertyControlValue(EdgeDetectClassicEffectPlugin.PropertyNames.Amount1, ControlInfoPropertyNames.ShowHeaderLine, false);
+            configUI.SetPropertyControlValue(PropertyNames.Amount1, ControlInfoPropertyNames.DecimalPlaces, 3);
+            configUI.SetPropertyControlValue(PropertyNames.Amount1, ControlInfoPropertyNames.ShowHeaderLine, false);
 
             return configUI;
         }
